@@ -6,6 +6,37 @@ using GameAnalyticsSDK;
 using GooglePlayGames;
 
 /// <summary>
+/// One level: its objects, where the player starts, how many objectives and, when timed, its time.
+/// </summary>
+[System.Serializable]
+public class Level_Data
+{
+    public bool isTimeBased;
+    public Transform SpawnPoint;
+    public GameObject LevelObject;
+    public int Objective;
+    public float LevelTime;
+    public string Instruction;
+}
+
+[System.Serializable]
+public class Game_Dialogues
+{
+    public GameObject Timer;
+    public Text Timer_txt;
+    public Text InstructionText;
+    public GameObject Instruction_Panel, GameExit, LevelFailed, FinalComplete, LevelComplete, LoadingScreen;
+}
+
+[System.Serializable]
+public class SFX_Objects
+{
+    public GameObject CoundDownSFX, Background_SFX;
+    public AudioSource FXAudioSource;
+    public AudioClip LevelCompleteSFX, LevelFailedSFX;
+}
+
+/// <summary>
 /// Runs one level of the GamePlay scene: picks the level from GameManager, spawns the player,
 /// counts Objectives down and shows the win or fail dialog.
 /// </summary>
