@@ -279,8 +279,8 @@ public class LevelManager : MonoBehaviour
 
             ShowAds(4);
         }
-        // Freezes the scene behind the result dialog; the scene reload that follows starts again
-        // with timeScale reset in HideInstruction.
+        // Freezes the scene behind the result dialog; a reload starts again with timeScale reset in
+        // HideInstruction, and MainMenu resets it on leaving.
         Time.timeScale=(0.0f);
     }
 
@@ -347,6 +347,8 @@ public class LevelManager : MonoBehaviour
     {
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "MainMenuBtnClick");
         Game_Elements.LoadingScreen.SetActive(true);
+        // The menu scenes run on scaled time, so the result or pause dialog's stop is undone here.
+        Time.timeScale = 1;
         // Scene index 1 is the main menu; LevelSelect's back key uses the same index.
         Application.LoadLevel(1);
     }

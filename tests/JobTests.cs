@@ -306,6 +306,17 @@ public class JobTests
     }
 
     [Fact]
+    public void Main_menu_after_a_win_leaves_time_running_so_a_level_can_be_played()
+    {
+        WinLevelOne();
+        Click("LevelManager", "MainMenu");
+        ToLevelList();
+        Click("LevelSelect", "PlayLevel", 2);
+        Engine.Run(5.5f);
+        Assert.Equal(4, Scene);
+    }
+
+    [Fact]
     public void Remove_ads_is_unpaid_unless_bought_and_once_bought_stops_interstitials()
     {
         Click("PurchaseController", "BuyProduct", 0);
