@@ -326,6 +326,7 @@ namespace UnityEngine
             routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
             foreach (var r in routines.Where(r => Time.time >= r.wake && (r.operation == null || r.operation.isDone)).ToArray()) Step(r);
             key = null;
+            // A load waits for the end of the frame; an async one shows its progress one frame more.
             if (pending.HasValue && pendingOperation == null) LoadNow(pending.Value);
             else pendingOperation = null;
         }
