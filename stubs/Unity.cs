@@ -291,6 +291,7 @@ namespace UnityEngine
         internal static int active;
         static int? pending;
         static AsyncOperation pendingOperation;
+        static int framesToWait;
         static bool loading;
 
         internal class Routine
@@ -327,14 +328,14 @@ namespace UnityEngine
             foreach (var r in routines.Where(r => Time.time >= r.wake && (r.operation == null || r.operation.isDone)).ToArray()) Step(r);
             key = null;
             // A load waits for the end of the frame; an async one shows its progress one frame more.
-            if (pending.HasValue && pendingOperation == null) LoadNow(pending.Value);
-            else pendingOperation = null;
+            if (pending.HasValue && framesToWait-- == 0) LoadNow(pending.Value);
         }
 
         internal static AsyncOperation Load(int index, AsyncOperation operation = null)
         {
             pending = index;
             pendingOperation = operation;
+            framesToWait = operation == null ? 0 : 1;
             return operation;
         }
 
@@ -347,6 +348,7 @@ namespace UnityEngine
             loading = true;
             scenes[index]();
             loading = false;
+            if (pendingOperation != null) pendingOperation.isDone = true;
             foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) Refresh(g);
         }
 
