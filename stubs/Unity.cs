@@ -319,8 +319,7 @@ namespace UnityEngine
         {
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            var all = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-            foreach (var b in all.Where(b => Live(b) && !b.started)) { b.started = true; Call(b, "Start"); }
+            var all = StartNew();
             foreach (var b in all.Where(b => Live(b) && b.started)) Call(b, "Update");
             invokes.RemoveAll(i => i.owner.destroyed);
             foreach (var i in invokes.Where(i => Time.time >= i.wake).ToArray()) { i.wake += i.rate; Call(i.owner, i.method); }
@@ -350,6 +349,15 @@ namespace UnityEngine
             loading = false;
             if (pendingOperation != null) pendingOperation.isDone = true;
             foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) Refresh(g);
+            // The next frame starts the new scene's scripts before any input reaches them.
+            StartNew();
+        }
+
+        static List<MonoBehaviour> StartNew()
+        {
+            var all = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            foreach (var b in all.Where(b => Live(b) && !b.started)) { b.started = true; Call(b, "Start"); }
+            return all;
         }
 
         static bool Live(Behaviour b) => b.on && b.enabled && !b.destroyed;

@@ -36,7 +36,6 @@ public class JobTests
     {
         SceneManager.LoadScene(scene);
         Engine.Frame();
-        Engine.Frame();
     }
 
     static void Click(string name, string method, object value = null)
@@ -55,7 +54,6 @@ public class JobTests
     {
         Load(2);
         Click("BusSelection", "SelectVehicle");
-        Engine.Frame();
     }
 
     static void Play(int level, bool closeInstruction = true)
@@ -125,10 +123,8 @@ public class JobTests
         Click("BusSelection", "LeftFun");
         Click("BusSelection", "SelectVehicle");
         Assert.Equal(3, Scene);
-        Engine.Frame();
         Click("LevelSelect", "BackBtn");
         Assert.Equal(2, Scene);
-        Engine.Frame();
         Click("BusSelection", "BackButton");
         Assert.Equal(1, Scene);
     }
@@ -203,7 +199,6 @@ public class JobTests
 
         Application.internetReachability = NetworkReachability.NotReachable;
         Click("LevelManager", "RetryLevel");
-        Engine.Frame();
         Click("LevelManager", "HideInstruction");
         WalkLevelOne();
         Assert.True(Active("LevelComplete"));
@@ -271,7 +266,6 @@ public class JobTests
         Assert.True(Active("LevelComplete"));
 
         Click("LevelManager", "NextLevel");
-        Engine.Frame();
         Click("LevelManager", "HideInstruction");
         Enter("Seed1", "Tractor");
         Assert.DoesNotContain(Engine.objects, g => g.name == "Seed1");
@@ -296,10 +290,8 @@ public class JobTests
         Click("LevelManager", "OnShowLeaderBoard");
         Assert.Equal(1, Count("PlayGames: leaderboard farm_leaderboard"));
         Click("LevelManager", "RetryLevel");
-        Engine.Frame();
         Assert.True(Active("InstructionPanel"));
         Click("LevelManager", "NextLevel");
-        Engine.Frame();
         Assert.True(Active("Level2"));
         Click("LevelManager", "MainMenu");
         Assert.Equal(1, Scene);
