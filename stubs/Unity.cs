@@ -349,7 +349,7 @@ namespace UnityEngine
             loading = false;
             if (pendingOperation != null) pendingOperation.isDone = true;
             foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) Refresh(g);
-            // The next frame starts the new scene's scripts before any input reaches them.
+            // Starts the new scene's scripts now, as Unity does before any input of the next frame.
             StartNew();
         }
 
