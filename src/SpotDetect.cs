@@ -45,9 +45,10 @@ public class SpotDetect : MonoBehaviour {
                 }
                 if (isObjectiveAchived)
                 {
-                    // Each achieving spot takes one from Objectives and checks for a win right
-                    // away.
+                    // Each achieving spot takes one from Objectives, once only, so neither walking
+                    // back in nor its action takes another, and checks for a win right away.
                     AllRef.instance.levelmanager.Objectives = (AllRef.instance.levelmanager.Objectives - 1);
+                    isObjectiveAchived = false;
                     AllRef.instance.levelmanager.OnLevelCheck();
                 }
                 print("0000");

@@ -237,6 +237,23 @@ public class JobTests
     }
 
     [Fact]
+    public void A_spot_that_applies_on_entry_counts_its_objective_once_after_its_action_or_walking_back_in()
+    {
+        Play(1);
+        var cow = Get<SpotDetect>("CowSpot");
+        cow.ToShow = cow.ToHide = new GameObject[0];
+        Enter("CowSpot", "Mother");
+        Click("CharacterController", "ActionTrigger");
+        Engine.Run(3.5f);
+        Assert.Equal(1, Objectives);
+        Scenes.Trigger("OnTriggerExit", "CowSpot", "Mother");
+        Enter("CowSpot", "Mother");
+        Assert.Equal(1, Objectives);
+        Engine.Run(4);
+        Assert.False(Active("LevelComplete"));
+    }
+
+    [Fact]
     public void The_switched_on_character_gets_the_animator_and_the_camera()
     {
         Play(4);
