@@ -52,11 +52,11 @@ public class BusSelection : MonoBehaviour
         }
         else if (PlayerPrefs.GetInt("Vehicle" + vehcileNumber) == 0)
         {
-            price.text = "" + prices[vehcileNumber - 1].ToString();
+            price.text = prices[vehcileNumber - 1].ToString();
             lockImage.SetActive(true);
             buyButton.SetActive(true);
         }
-        totalEarning.text = "" + Preferences.Instance.Coins.ToString();
+        totalEarning.text = Preferences.Instance.Coins.ToString();
     }
 
     void SetSpecsAndGUn()

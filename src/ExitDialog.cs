@@ -29,8 +29,7 @@ public class ExitDialog : MonoBehaviour
 
     public void OnAdsButtonClick()
     {
-        string adsUrl = adsArray[random]._url;
-        Application.OpenURL(adsUrl);
+        Application.OpenURL(adsArray[random]._url);
         ConsoliAds.Instance.LogScreen(adsArray[random].BundleId);
     }
 }

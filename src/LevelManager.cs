@@ -173,7 +173,7 @@ public class LevelManager : MonoBehaviour
     public void ShowInstruction()
     {
         // Pauses audio and time until the player closes the panel in HideInstruction.
-        AudioListener.pause = (true);
+        AudioListener.pause = true;
         Game_Elements.InstructionText.text = Levels[Current - 1].Instruction;
         Game_Elements.Instruction_Panel.SetActive(true);
         Time.timeScale = 0;
@@ -185,17 +185,17 @@ public class LevelManager : MonoBehaviour
     {
         // initialInstructions is indexed by level like Levels, so it needs at least as many
         // entries.
-        AllRef.instance.UIDialogInitialText.text = initialInstructions[Current - 1].ToString();
+        AllRef.instance.UIDialogInitialText.text = initialInstructions[Current - 1];
         // Points the arrow at the first object tagged "Spot"; this throws if the level has none.
         AllRef.instance.PointerObj.GetComponent<Pointer>().ToLookAt = GameObject.FindWithTag("Spot").transform;
-        AudioListener.pause = (false);
+        AudioListener.pause = false;
         Time.timeScale = 1;
         Game_Elements.Instruction_Panel.SetActive(false);
     }
     void GameTimer()
     {
         //Check For Timer....
-        if (LevelTime >= 0 && GameManager.Instance.GameStatus != ("Loose") && Objectives > 0)
+        if (LevelTime >= 0 && GameManager.Instance.GameStatus != "Loose" && Objectives > 0)
         {
             // Stops counting once the level is lost or every objective is done, so the shown time
             // freezes.
@@ -205,7 +205,7 @@ public class LevelManager : MonoBehaviour
         //For Display Timer on Screen....
         int minutes = (int)LevelTime / 60;
         int seconds = (int)LevelTime % 60;
-        Game_Elements.Timer_txt.text = (string.Format("{0:00}:{1:00}", minutes, seconds));
+        Game_Elements.Timer_txt.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
        
         //For Red Timer And CountDown Sounds....
@@ -281,7 +281,7 @@ public class LevelManager : MonoBehaviour
         }
         // Freezes the scene behind the result dialog; a reload starts again with timeScale reset in
         // HideInstruction, and MainMenu resets it on leaving.
-        Time.timeScale=(0.0f);
+        Time.timeScale = 0.0f;
     }
 
 
@@ -299,7 +299,7 @@ public class LevelManager : MonoBehaviour
     //For Interstitial Ads....
     void ShowAds(int sequence)
     {
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "Interstitial", (sequence));
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "Interstitial", sequence);
         if (Preferences.Instance.RemoveAds == 0)
         {
             ConsoliAds.Instance.ShowInterstitial(sequence);
@@ -308,22 +308,22 @@ public class LevelManager : MonoBehaviour
 
     public void PauseGame()
     {
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "PauseBtnClick", (GameManager.Instance.CurrentLevel));
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "PauseBtnClick", GameManager.Instance.CurrentLevel);
         ShowAds(2);
-        Time.timeScale=(0);
-        AudioListener.pause = (true);
+        Time.timeScale = 0;
+        AudioListener.pause = true;
     }
 
     public void ResumeGame()
     {
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "ResumeBtnClick", (GameManager.Instance.CurrentLevel));
-        Time.timeScale=(1);
-        AudioListener.pause = (false);
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "ResumeBtnClick", GameManager.Instance.CurrentLevel);
+        Time.timeScale = 1;
+        AudioListener.pause = false;
     }
 
     public void RetryLevel()
     {
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "RestartBtnClick", (GameManager.Instance.CurrentLevel));
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "RestartBtnClick", GameManager.Instance.CurrentLevel);
         Game_Elements.LoadingScreen.SetActive(true);
         Application.LoadLevel(Application.loadedLevel);
     }
@@ -338,7 +338,7 @@ public class LevelManager : MonoBehaviour
             // StartLevel.
             GameManager.Instance.SessionStatus = 1;
             Game_Elements.LoadingScreen.SetActive(true);
-            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "NextBtnClick", (GameManager.Instance.CurrentLevel));
+            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "GamePlay", "NextBtnClick", GameManager.Instance.CurrentLevel);
             Application.LoadLevel(Application.loadedLevel);
         }
     }

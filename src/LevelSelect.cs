@@ -46,7 +46,7 @@ public class LevelSelect : MonoBehaviour
 
         if (async != null)
         {
-            FillBar.value = (async.progress);
+            FillBar.value = async.progress;
 
             // Async loading stops reporting at 0.9 until the scene switches, so the bar is filled
             // by hand.
@@ -66,14 +66,14 @@ public class LevelSelect : MonoBehaviour
             {
                 if (Locked)
                 {
-                    LevelButtons[i].interactable=(false);
+                    LevelButtons[i].interactable = false;
                 }
             }
         }
     }
     public void PlayLevel(int level)
     {
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "LevelSelection", "PlayBtnClick", (level));
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Undefined, "LevelSelection", "PlayBtnClick", level);
         // SessionStatus 1 makes LevelManager keep this level instead of its StartLevel.
         GameManager.Instance.CurrentLevel = level;
         GameManager.Instance.SessionStatus = 1;

@@ -47,7 +47,7 @@ public class SpotDetect : MonoBehaviour {
                 {
                     // Each achieving spot takes one from Objectives, once only, so neither walking
                     // back in nor its action takes another, and checks for a win right away.
-                    AllRef.instance.levelmanager.Objectives = (AllRef.instance.levelmanager.Objectives - 1);
+                    AllRef.instance.levelmanager.Objectives -= 1;
                     isObjectiveAchived = false;
                     AllRef.instance.levelmanager.OnLevelCheck();
                 }
@@ -96,7 +96,7 @@ public class SpotDetect : MonoBehaviour {
         }
         if (isObjectiveAchived)
         {
-            AllRef.instance.levelmanager.Objectives = (AllRef.instance.levelmanager.Objectives - 1);
+            AllRef.instance.levelmanager.Objectives -= 1;
             AllRef.instance.levelmanager.OnLevelCheck();
         }
     }
