@@ -9,14 +9,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, each through the example's scenes, driven as a player would with clicks,
-/// triggers and frames; then the rules those jobs rest on.
+/// One test for each thing the game does, each through the example's scenes, driven as a player
+/// would with clicks, triggers and frames; then the rules those rest on.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         System.Console.SetOut(log);
         Scenes.Register();
