@@ -22,7 +22,7 @@ public class BusSelection : MonoBehaviour
     /// <summary>
     /// Static and one-based so LevelManager can read the choice after the scene changes.
     /// </summary>
-    public static int vehcileNumber;
+    public static int vehicleNumber;
     public int activeObjectIdx;
     public Vector3 cameraOffset;
     void Update()
@@ -35,7 +35,7 @@ public class BusSelection : MonoBehaviour
 
     void OnEnable()
     {
-        vehcileNumber = 1;
+        vehicleNumber = 1;
         // Vehicle 1 is always owned, so there is always something to select.
         PlayerPrefs.SetInt("Vehicle1", 1);
         SetLock();
@@ -44,28 +44,28 @@ public class BusSelection : MonoBehaviour
     {
         // Ownership is kept in PlayerPrefs under "Vehicle" plus the one-based number, 1 when
         // owned.
-        if (PlayerPrefs.GetInt("Vehicle" + vehcileNumber) == 1)
+        if (PlayerPrefs.GetInt("Vehicle" + vehicleNumber) == 1)
         {
             lockImage.SetActive(false);
             buyButton.SetActive(false);
             price.text = "Owned";
         }
-        else if (PlayerPrefs.GetInt("Vehicle" + vehcileNumber) == 0)
+        else if (PlayerPrefs.GetInt("Vehicle" + vehicleNumber) == 0)
         {
-            price.text = prices[vehcileNumber - 1].ToString();
+            price.text = prices[vehicleNumber - 1].ToString();
             lockImage.SetActive(true);
             buyButton.SetActive(true);
         }
         totalEarning.text = Preferences.Instance.Coins.ToString();
     }
 
-    void SetSpecsAndGUn()
+    void SetSpecs()
     {
         for (int i = 0; i < buses.Length; i++)
         {
             specs[i].SetActive(false);
         }
-        specs[vehcileNumber - 1].SetActive(true);
+        specs[vehicleNumber - 1].SetActive(true);
     }
     public void BackButton()
     {
@@ -74,11 +74,11 @@ public class BusSelection : MonoBehaviour
     public void BuyButton()
     {
         // Needs enough coins and a vehicle not owned yet, so a vehicle is never bought twice.
-        if (Preferences.Instance.Coins >= prices[vehcileNumber - 1] && PlayerPrefs.GetInt("Vehicle" + vehcileNumber) == 0)
+        if (Preferences.Instance.Coins >= prices[vehicleNumber - 1] && PlayerPrefs.GetInt("Vehicle" + vehicleNumber) == 0)
         {
             buyButton.SetActive(false);
-            Preferences.Instance.Coins = Preferences.Instance.Coins - prices[vehcileNumber - 1];
-            PlayerPrefs.SetInt("Vehicle" + vehcileNumber, 1);
+            Preferences.Instance.Coins = Preferences.Instance.Coins - prices[vehicleNumber - 1];
+            PlayerPrefs.SetInt("Vehicle" + vehicleNumber, 1);
 
             SetLock();
         }
@@ -87,7 +87,7 @@ public class BusSelection : MonoBehaviour
     }
     public void SelectVehicle()
     {
-        if (PlayerPrefs.GetInt("Vehicle" + vehcileNumber) == 1)
+        if (PlayerPrefs.GetInt("Vehicle" + vehicleNumber) == 1)
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
         else
             Debug.Log("Please puy the Bus first");
@@ -100,9 +100,9 @@ public class BusSelection : MonoBehaviour
         {
             activeObjectIdx = buses.Length - 1;
         }
-        vehcileNumber = activeObjectIdx + 1;
+        vehicleNumber = activeObjectIdx + 1;
         SetLock();
-        SetSpecsAndGUn();
+        SetSpecs();
     }
 
     public void RightFun()
@@ -113,8 +113,8 @@ public class BusSelection : MonoBehaviour
             activeObjectIdx = 0;
 
         }
-        vehcileNumber = activeObjectIdx + 1;
+        vehicleNumber = activeObjectIdx + 1;
         SetLock();
-        SetSpecsAndGUn();
+        SetSpecs();
     }
 }

@@ -150,10 +150,10 @@ public class LevelManager : MonoBehaviour
     {
         if (usingBusSelection)
         {
-            // vehcileNumber is one-based, so vehicle 1 is child 0 of PlayerMain.
-            PlayerMain.transform.GetChild(BusSelection.vehcileNumber - 1).gameObject.SetActive(true);
-            PlayerMain.transform.GetChild(BusSelection.vehcileNumber - 1).position = Levels[Current - 1].SpawnPoint.position;
-            PlayerMain.transform.GetChild(BusSelection.vehcileNumber - 1).rotation = Levels[Current - 1].SpawnPoint.rotation;
+            // vehicleNumber is one-based, so vehicle 1 is child 0 of PlayerMain.
+            PlayerMain.transform.GetChild(BusSelection.vehicleNumber - 1).gameObject.SetActive(true);
+            PlayerMain.transform.GetChild(BusSelection.vehicleNumber - 1).position = Levels[Current - 1].SpawnPoint.position;
+            PlayerMain.transform.GetChild(BusSelection.vehicleNumber - 1).rotation = Levels[Current - 1].SpawnPoint.rotation;
 
         }
         else
